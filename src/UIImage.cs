@@ -25,6 +25,10 @@ namespace DalneDex
             width_ = width;
             expandWidth_ = expandWidth;
         }
+        public UIImage(string label, string itemName, int width)
+            : this(label, itemName, width, false)
+        {
+        }
         public string GetLabel()
         {
             return label_;

@@ -26,6 +26,14 @@ namespace DalneDex
             decimalPlaces_ = decimalPlaces;
             expandWidth_ = expandWidth;
         }
+        public UILabel(string label, string itemName, int width)
+            : this(label, itemName, width, 0, false)
+        {
+        }
+        public UILabel(string label, string itemName, int width, int decimalPlaces)
+            : this(label, itemName, width, decimalPlaces, false)
+        {
+        }
         public UILabel(string label, string itemName, int width, bool expandWidth)
         {
             label_ = label;
