@@ -412,18 +412,27 @@ namespace DalneDex
                 string text = File.ReadAllText(openFileDialog.FileName);
                 object parsedValue = JSON.JsonDecode(text);
                 Hashtable obj = parsedValue as Hashtable;
+                ArrayList nodes = obj == null ? null : obj["columns"] as ArrayList;
+                // A file that is not JSON, or has no columns list, leaves the current columns as
+                // they are.
+                if (nodes == null)
+                {
+                    MessageBox.Show("Failed to read saved file.", @"Load Error");
+                    return;
+                }
                 // Clears both the preview and columns_ before loading so the two stay
                 // index-aligned.
                 RemoveAll_Click(null, null);
                 UpperTemplateFile.Text = obj["upper_template"] as string;
-                ArrayList nodes = obj["columns"] as ArrayList;
-                foreach(Hashtable node in nodes)
+                foreach(object value in nodes)
                 {
-                    string type = node["type"] as string;
-                    // Nodes whose type is not "column" are skipped.
-                    if (type == "column")
+                    Hashtable node = value as Hashtable;
+                    string type = node == null ? null : node["type"] as string;
+                    UIColumn column = type == "column" ? UIColumn.FromJSON(node, mainItems_, actionItems_) : null;
+                    // Nodes that are not objects, whose type is not "column" or whose main item is
+                    // unknown are skipped.
+                    if (column != null)
                     {
-                        UIColumn column = UIColumn.FromJSON(node, mainItems_, actionItems_);
                         previewSet_.Tables[0].Rows.Add(
                                                         column.GetTlInsetName(),
                                                         column.GetTrInsetName(),

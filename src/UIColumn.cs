@@ -171,12 +171,17 @@ namespace DalneDex
         }
         /// <summary>
         /// Rebuilds a column by looking up the stored names in lists that must already be loaded.
-        /// Unmatched insets and actions become null and are then skipped. Main must resolve,
-        /// because GetItemName, GetLabel, GetWidth and ToXAML all use main_ directly.
+        /// Unmatched insets and actions become null and are then skipped. When main does not
+        /// resolve, null is returned, because GetItemName, GetLabel, GetWidth and ToXAML all use
+        /// main_ directly.
         /// </summary>
         public static UIColumn FromJSON(Hashtable table, List<UIItem>items, List<UIAction>actions)
         {
             UIItem main = ItemNameToItem(table["main"] as string, items);
+            if (main == null)
+            {
+                return null;
+            }
             UIItem tl = ItemNameToItem(table["tl"] as string, items);
             UIItem tr = ItemNameToItem(table["tr"] as string, items);
             UIItem bl = ItemNameToItem(table["bl"] as string, items);

@@ -54,9 +54,10 @@ namespace DalneDex.Tests
             List<UIColumn> columns = new List<UIColumn>();
             foreach (Hashtable node in (ArrayList)obj["columns"])
             {
-                if (node["type"] as string == "column")
+                UIColumn column = node["type"] as string == "column" ? UIColumn.FromJSON(node, items_, actions_) : null;
+                if (column != null)
                 {
-                    columns.Add(UIColumn.FromJSON(node, items_, actions_));
+                    columns.Add(column);
                 }
             }
             return columns;
@@ -88,7 +89,7 @@ namespace DalneDex.Tests
         }
 
         [Fact]
-        public void UnknownInsetAndActionNamesAreDropped()
+        public void UnknownMainInsetAndActionNamesAreDropped()
         {
             string template;
             List<UIColumn> loaded = Load(Save("t.txt", new List<UIColumn>
@@ -99,6 +100,15 @@ namespace DalneDex.Tests
             Assert.Equal("AverageTime", loaded[0].GetItemName());
             Assert.Equal("", loaded[0].GetTlInsetName());
             Assert.Equal("", loaded[0].GetActionName());
+
+            loaded = Load(Save("t.txt", new List<UIColumn>
+            {
+                new UIColumn(new UILabel("Gone", "Gone", 100), null, null, null, null, null),
+                new UIColumn(items_[2], null, null, null, null, null),
+            }), out template);
+
+            Assert.Single(loaded);
+            Assert.Equal("Lap", loaded[0].GetItemName());
         }
     }
 }
