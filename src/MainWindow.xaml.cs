@@ -328,8 +328,7 @@ namespace DalneDex
         /// </summary>
         private string EscapeString(string value)
         {
-            string result = value.Replace(@"\", @"\\");
-            return result;
+            return value.Replace(@"\", @"\\");
         }
 
         private void SaveJSON(string path)
@@ -410,8 +409,7 @@ namespace DalneDex
             if (openFileDialog.ShowDialog() == true)
             {
                 string text = File.ReadAllText(openFileDialog.FileName);
-                object parsedValue = JSON.JsonDecode(text);
-                Hashtable obj = parsedValue as Hashtable;
+                Hashtable obj = JSON.JsonDecode(text) as Hashtable;
                 ArrayList nodes = obj == null ? null : obj["columns"] as ArrayList;
                 // A file that is not JSON, or has no columns list, leaves the current columns as
                 // they are.
