@@ -98,7 +98,7 @@ namespace DalneDex
         /// A column is never placed as an inset of another column, so this writes nothing.
         /// </summary>
         public void ToXAMLInset(StreamWriter output, Dictionary<string, int> postfixDictionary, int row, int column, int totalRowWidth, string sortType,
-            string hoizontal, string vertical)
+            string horizontal, string vertical)
         {
         }
         private void InsetToJSON(StreamWriter output, string location, UIItem inset)

@@ -89,7 +89,7 @@ namespace DalneDex
         /// row is never used.
         /// </summary>
         public void ToXAMLInset(StreamWriter output, Dictionary<string, int> postfixDictionary, int row, int column, int totalRowWidth, string sortType,
-            string hoizontal, string vertical)
+            string horizontal, string vertical)
         {
             // Name
             MainWindow.WriteLine(output, "<Grid Grid.Row=\"" + row + "\" Grid.Column=\"" + column + "\" Background=\"Transparent\">");
@@ -121,7 +121,7 @@ namespace DalneDex
                 rowNumber = 2;
             }
             int columnNumber = 0;
-            if (hoizontal == "Right")
+            if (horizontal == "Right")
             {
                 columnNumber = 1;
             }

@@ -17,7 +17,7 @@ namespace DalneDex
         /// </summary>
         int GetWidth(int totalRowWidth);
         void ToXAML(StreamWriter output, Dictionary<string,int> postfixDictionary, int row, int column, int totalRowWidth, string sortType);
-        void ToXAMLInset(StreamWriter output, Dictionary<string, int> postfixDictionary, int row, int column,int totalRowWidth, string sortType, string hoizontal, string vertical);
+        void ToXAMLInset(StreamWriter output, Dictionary<string, int> postfixDictionary, int row, int column,int totalRowWidth, string sortType, string horizontal, string vertical);
         void ToJSON(StreamWriter output);
     }
 }

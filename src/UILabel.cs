@@ -97,7 +97,7 @@ namespace DalneDex
             postfixDictionary[itemName_] = numberPostfix;
         }
         public void ToXAMLInset(StreamWriter output, Dictionary<string, int> postfixDictionary, int row, int column, int totalRowWidth, string sortType,
-            string hoizontal, string vertical)
+            string horizontal, string vertical)
         {
             int numberPostfix = 1;
             if (postfixDictionary.ContainsKey(itemName_))
@@ -107,16 +107,16 @@ namespace DalneDex
             // An inset is a single small label held in a corner of the cell by the alignment
             // strings, with a 4-unit margin from the edges. The strings are written as they are
             // given, so they must be valid WPF alignment names such as Left or Bottom.
-            MainWindow.WriteLine(output, "<StackPanel Margin=\"" + 4 + ", " + 4 + ", " + 4 + ", " + 4 + "\" Orientation=\"Horizontal\" Grid.Column=\"" + column + "\" Grid.Row=\"" + row + "\" HorizontalAlignment=\"" + hoizontal + "\" VerticalAlignment=\"" + vertical + "\">");
+            MainWindow.WriteLine(output, "<StackPanel Margin=\"" + 4 + ", " + 4 + ", " + 4 + ", " + 4 + "\" Orientation=\"Horizontal\" Grid.Column=\"" + column + "\" Grid.Row=\"" + row + "\" HorizontalAlignment=\"" + horizontal + "\" VerticalAlignment=\"" + vertical + "\">");
             MainWindow.indent_ += MainWindow.TAB_WIDTH;
  
             if (decimalPlaces_ > 0)
             {
-                MainWindow.WriteLine(output, "<Label FontSize=\"10\" HorizontalContentAlignment=\"" + hoizontal + "\" VerticalContentAlignment=\""+vertical+"\" Background=\"Transparent\" Name=\"" + itemName_ + "_" + sortType + row + "_" + numberPostfix + "\" DataContext=\"'decimals':" + decimalPlaces_ + "\"/>");
+                MainWindow.WriteLine(output, "<Label FontSize=\"10\" HorizontalContentAlignment=\"" + horizontal + "\" VerticalContentAlignment=\""+vertical+"\" Background=\"Transparent\" Name=\"" + itemName_ + "_" + sortType + row + "_" + numberPostfix + "\" DataContext=\"'decimals':" + decimalPlaces_ + "\"/>");
             }
             else
             {
-                MainWindow.WriteLine(output, "<Label FontSize=\"10\" HorizontalContentAlignment=\"" + hoizontal + "\" VerticalContentAlignment=\"" + vertical + "\" Background=\"Transparent\" Name=\"" + itemName_ + "_" + sortType + row + "_" + numberPostfix + "\"/>");
+                MainWindow.WriteLine(output, "<Label FontSize=\"10\" HorizontalContentAlignment=\"" + horizontal + "\" VerticalContentAlignment=\"" + vertical + "\" Background=\"Transparent\" Name=\"" + itemName_ + "_" + sortType + row + "_" + numberPostfix + "\"/>");
             }
             numberPostfix++;
 
