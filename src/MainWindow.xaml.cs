@@ -258,9 +258,9 @@ namespace DalneDex
         /// </summary>
         private void DoShift(int selectedIndex, int shiftAmount)
         {
-            UIColumn one = columns_[selectedIndex];
+            UIColumn column = columns_[selectedIndex];
             columns_.RemoveAt(selectedIndex);
-            columns_.Insert(selectedIndex + shiftAmount, one);
+            columns_.Insert(selectedIndex + shiftAmount, column);
 
             DataRow copyRow = previewSet_.Tables[0].Rows[selectedIndex];
             DataRow newRow = previewSet_.Tables[0].NewRow();
