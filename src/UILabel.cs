@@ -107,7 +107,7 @@ namespace DalneDex
             // An inset is a single small label held in a corner of the cell by the alignment
             // strings, with a 4-unit margin from the edges. The strings are written as they are
             // given, so they must be valid WPF alignment names such as Left or Bottom.
-            MainWindow.WriteLine(output, "<StackPanel Margin=\"" + 4 + ", " + 4 + ", " + 4 + ", " + 4 + "\" Orientation=\"Horizontal\" Grid.Column=\"" + column + "\" Grid.Row=\"" + row + "\" HorizontalAlignment=\"" + horizontal + "\" VerticalAlignment=\"" + vertical + "\">");
+            MainWindow.WriteLine(output, "<StackPanel Margin=\"4, 4, 4, 4\" Orientation=\"Horizontal\" Grid.Column=\"" + column + "\" Grid.Row=\"" + row + "\" HorizontalAlignment=\"" + horizontal + "\" VerticalAlignment=\"" + vertical + "\">");
             MainWindow.indent_ += MainWindow.TAB_WIDTH;
  
             if (decimalPlaces_ > 0)
